@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 
 public class TilePressedScript : MonoBehaviour {
 	public int tileID;

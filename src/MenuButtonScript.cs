@@ -67,19 +67,19 @@ public class MenuButtonScript : MonoBehaviour {
 		}
 
 		if (classicMode == true) {
-			GlobalScript.Instance.setGameType(2);
+			GlobalScript.Instance.setGameType(1);
 		}
 		if (arcadeMode == true) {
 			GlobalScript.Instance.setGameType(2);
 		}
 		if (freeMode == true) {
-			GlobalScript.Instance.setGameType(2);
+			GlobalScript.Instance.setGameType(3);
 		}
 		if (zenMode == true) {
-			GlobalScript.Instance.setGameType(2);
+			GlobalScript.Instance.setGameType(4);
 		}
 		if (relayMode == true) {
-			GlobalScript.Instance.setGameType(2);
+			GlobalScript.Instance.setGameType(5);
 		}
 
 		// The scene loads only when the 1-second slide to x=-6 completes.

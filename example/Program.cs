@@ -88,8 +88,10 @@ public static class Scenes {
 		stage.buttonBlack = Tile ("Black").transform;
 		stage.buttonBlack.gameObject.AddComponent<TilePressedScript> ();
 		stage.buttonBlack.gameObject.AddComponent<Animator> ();
-		stage.buttonStart = Tile ("Start").transform;
-		stage.buttonStart.gameObject.AddComponent<TilePressedScript> ();
+		// The start tile only marks the bottom row: it takes no tap and is never missed.
+		TilePressedScript start = Tile ("Start").AddComponent<TilePressedScript> ();
+		start.isWhite = start.isNeutral = true;
+		stage.buttonStart = start.transform;
 		TilePressedScript end = Tile ("End").AddComponent<TilePressedScript> ();
 		end.isEnd = end.isNeutral = true;
 		stage.buttonEnd = end.transform;

@@ -44,6 +44,39 @@ public class GameTests {
 		Run ("tap 0 -2.5", "wait 0.6");
 	}
 
+	static StageScript Stage () {
+		return Object.FindObjectOfType<StageScript> ();
+	}
+
+	static TilePressedScript[] Tiles () {
+		return Object.FindObjectsOfType<TilePressedScript> ();
+	}
+
+	// The lowest dark tile that a tap has not yet shifted down out of reach.
+	static TilePressedScript NextDark () {
+		return Tiles ().Where (t => !t.isWhite && !t.isEnd && t.transform.position.y > -2.5f).OrderBy (t => t.transform.position.y).FirstOrDefault ();
+	}
+
+	static void Tap (TilePressedScript tile) {
+		Player.Tap (tile.transform.position);
+	}
+
+	static void TapDarks (int count, string wait) {
+		for (int i = 0; i < count; i++) {
+			Tap (NextDark ());
+			Run (wait);
+		}
+	}
+
+	// The score or timer text above the board.
+	static string Counter () {
+		return Object.FindObjectsOfType<TextMesh> ().First (t => t.transform.position.y == 4.2f).text;
+	}
+
+	static bool Over () {
+		return Object.FindObjectOfType<GameEndScript> () != null;
+	}
+
 	static Vector3 Camera () {
 		return UnityEngine.Camera.main.transform.position;
 	}
@@ -90,12 +123,11 @@ public class GameTests {
 		ToMenu ();
 		Run ("tap -0.5 -4", "wait 1.7");
 		Assert.Equal ("song3", PlayerPrefs.GetString ("SongSelection"));
-		Run ("tap 0 -3.73");
+		Tap (NextDark ());
 		Assert.True (StageScript.GetSong3.isPlaying);
 		Assert.False (StageScript.GetSong1.isPlaying);
 		Run ("wait 0.3");
-		TilePressedScript white = Object.FindObjectsOfType<TilePressedScript> ().First (t => t.isWhite);
-		Player.Tap (white.transform.position);
+		Tap (Tiles ().First (t => t.isWhite && !t.isNeutral));
 		Assert.False (StageScript.GetSong3.isPlaying);
 	}
 
@@ -127,9 +159,10 @@ public class GameTests {
 		ToStage (3);
 		Assert.Contains ("applying song number 6", Output);
 		Assert.DoesNotMatch ("applying song number [1-5]", Output);
-		TilePressedScript start = Object.FindObjectOfType<TilePressedScript> ();
-		Run ("tap 0 -3.73", "wait 0.05");
-		Assert.Equal (1f, start.transform.localScale.x);
+		TilePressedScript dark = NextDark ();
+		Tap (dark);
+		Run ("wait 0.05");
+		Assert.Equal (1f, dark.transform.localScale.x);
 	}
 
 	[Fact]
@@ -143,5 +176,169 @@ public class GameTests {
 		Run ("key Escape");
 		Assert.True (Player.quit);
 		Assert.Contains ("Quit####", Output);
+	}
+
+	[Fact]
+	public void PlayLaysRowsAndADarkTapScoresOncePlaysTheNextNoteShiftsAndAddsARow () {
+		ToMenu ();
+		// Only the sixth song, TwinkleTwinkle (1_1_5_5_...), is left to draw.
+		for (int i = 0; i < 5; i++) {
+			Object.FindObjectOfType<SongHandler> ().setSongEnables (i, false);
+		}
+		ToStage (3);
+		Assert.Equal (-3.73f, Tiles ().Single (t => t.isNeutral).transform.position.y);
+		foreach (float y in new [] { -1.25f, 1.25f, 3.75f }) {
+			TilePressedScript[] row = Tiles ().Where (t => t.transform.position.y == y).ToArray ();
+			Assert.Equal (new [] { -2.25f, -0.75f, 0.75f, 2.25f }, row.Select (t => t.transform.position.x));
+			Assert.Single (row, t => !t.isWhite);
+		}
+		TilePressedScript first = NextDark ();
+		Tap (first);
+		Tap (first);
+		Assert.Equal (1, Stage ().score);
+		Run ("wait 0.2");
+		Assert.Equal (-3.75f, first.transform.position.y, 3);
+		Assert.Equal (4, Stage ().rowGenerated);
+		Assert.Equal (4, Tiles ().Count (t => System.Math.Abs (t.transform.position.y - 3.75f) < 0.01f));
+		TapDarks (2, "wait 0.2");
+		Assert.Equal ("1 1 5", string.Join (" ", Output.Split ('\n').Where (l => l.StartsWith ("play clip ")).Select (l => l.Substring (20).Trim ())));
+		TilePressedScript white = Tiles ().First (t => t.isWhite && t.transform.position.y == -1.25f);
+		Tap (white);
+		Assert.Contains ("play clip ErrorSound", Output);
+		Assert.Equal (white.transform.position, Object.FindObjectsOfType<BoxCollider2D> ().Single (b => b.name == "Wrong(Clone)").transform.position);
+		Run ("wait 0.1");
+		Assert.True (Over ());
+	}
+
+	[Fact]
+	public void ClassicTimesFromTheFirstTapIgnoresUpperTilesAndFinishesAfterSixtyRows () {
+		ToMenu ();
+		ToStage (1);
+		Tap (Tiles ().First (t => !t.isWhite && t.transform.position.y > 0));
+		Run ("wait 0.5");
+		Assert.Equal (0, Stage ().score);
+		Assert.Equal (0, Stage ().timer);
+		for (int i = 0; i < 80 && !Over (); i++) {
+			if (NextDark () != null) {
+				Tap (NextDark ());
+			}
+			Run ("wait 0.2");
+		}
+		Assert.Equal (61, Stage ().score);
+		Assert.Contains ("play clip ComboSound7", Output);
+		Assert.DoesNotContain ("ErrorSound", Output);
+		float best = GlobalScript.Instance.getBestTime ();
+		Assert.InRange (best, 12f, Stage ().timer);
+		Assert.Contains (Object.FindObjectsOfType<TextMesh> (), t => t.text == "Best " + System.Math.Round (best, 2) + "''");
+	}
+
+	[Fact]
+	public void ArcadeScrollsFasterAddsRowsAndEndsWhenADarkTilePassesTheBottom () {
+		ToMenu ();
+		ToStage (2);
+		Transform container = Stage ().tombolContainer;
+		Run ("wait 0.3");
+		Assert.Equal (0f, container.position.y);
+		Tap (NextDark ());
+		Assert.InRange (container.position.y, -0.2f, -0.1f);
+		float start = container.position.y;
+		Run ("wait 0.4");
+		float middle = container.position.y;
+		Run ("wait 0.4");
+		Assert.True (middle - container.position.y > start - middle);
+		Assert.True (Stage ().rowGenerated > 4);
+		Assert.False (Over ());
+		Run ("wait 1");
+		Assert.True (Over ());
+		Assert.Contains ("play clip ErrorSound", Output);
+	}
+
+	[Fact]
+	public void FreeShiftsAndCountsEveryDarkTapWithNoTimer () {
+		ToMenu ();
+		ToStage (3);
+		TapDarks (3, "wait 0.2");
+		Assert.Equal (-7.5f, Stage ().tombolContainer.position.y, 3);
+		Assert.Equal ("3", Counter ());
+		Assert.Equal (0, Stage ().timer);
+	}
+
+	[Fact]
+	public void ZenCountsDownThirtySecondsFromTheFirstTap () {
+		ToMenu ();
+		ToStage (4);
+		Run ("wait 1");
+		Assert.Equal ("30''", Counter ());
+		TapDarks (1, "wait 29.8");
+		Assert.False (Over ());
+		Run ("wait 0.3");
+		Assert.Equal ("0''", Counter ());
+		Assert.True (Over ());
+	}
+
+	[Fact]
+	public void RelayCountsDownTenSecondsAndAddsTenAtTheFiftiethTap () {
+		ToMenu ();
+		ToStage (5);
+		Assert.Equal ("10''", Counter ());
+		TapDarks (49, "wait 0.15");
+		Assert.InRange (float.Parse (Counter ().TrimEnd ('\'')), 0.1f, 3f);
+		TapDarks (1, "wait 0.15");
+		Assert.InRange (float.Parse (Counter ().TrimEnd ('\'')), 10f, 13f);
+		Run ("wait 10");
+		Assert.False (Over ());
+		Run ("wait 3");
+		Assert.True (Over ());
+	}
+
+	[Fact]
+	public void GameOverStopsTheRoundAndKeepsOnlyABetterHighScore () {
+		ToMenu ();
+		ToStage (2);
+		TapDarks (1, "wait 0.02");
+		Tap (Tiles ().First (t => t.isWhite && !t.isNeutral));
+		Run ("wait 0.1");
+		Transform panel = Object.FindObjectOfType<GameEndScript> ().transform;
+		Assert.Null (panel.Find ("bgRed"));
+		Assert.Equal (1, GlobalScript.Instance.getHighScore ());
+		Assert.Empty (Tiles ());
+		float stopped = Stage ().tombolContainer.position.y;
+		Run ("wait 0.5");
+		Assert.Equal (stopped, Stage ().tombolContainer.position.y);
+		Assert.Contains (Object.FindObjectsOfType<TextMesh> (), t => t.text == "Best 1");
+		Run ("key Escape");
+		ToStage (2);
+		Tap (Tiles ().First (t => t.isWhite && !t.isNeutral));
+		Run ("wait 0.1");
+		Assert.NotNull (Object.FindObjectOfType<GameEndScript> ().transform.Find ("bgRed"));
+		Assert.Equal (1, GlobalScript.Instance.getHighScore ());
+	}
+
+	[Fact]
+	public void RecordsKeepAHighScorePerTypeABestTimeThatOnlyGoesDownANameAndAScore () {
+		ToMenu ();
+		GlobalScript records = GlobalScript.Instance;
+		// setHighScore removes the panel's bgRed, so a panel must stand in the scene.
+		Object.Instantiate (records.gameOverInterfacePrefab);
+		for (int gameType = 1; gameType <= 5; gameType++) {
+			records.setGameType (gameType);
+			records.setHighScore (gameType * 10);
+		}
+		for (int gameType = 1; gameType <= 5; gameType++) {
+			records.setGameType (gameType);
+			Assert.Equal (gameType == 1 ? 0 : gameType * 10, records.getHighScore ());
+		}
+		Assert.Equal (60, records.getBestTime ());
+		records.setTimer (45.3f);
+		records.setTimer (50f);
+		records.setTimer (0f);
+		records.setBestTime (-1f);
+		Assert.Equal (45.3f, records.getBestTime ());
+		Assert.Equal ("PlayerName", records.getUsername ());
+		records.setUsername ("Ada");
+		Assert.Equal ("Ada", records.getUsername ());
+		records.addScore (2);
+		records.addScore (3);
+		Assert.Equal (5, records.getScore ());
 	}
 }

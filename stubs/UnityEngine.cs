@@ -158,9 +158,9 @@ namespace UnityEngine {
 			} else {
 				g.transform.parent.children.Remove (g.transform);
 			}
-			foreach (Transform t in g.GetComponentsInChildren ()) {
-				t.gameObject.destroyed = true;
-			}
+			List<GameObject> family = new List<GameObject> ();
+			Walk (g.transform, family);
+			family.ForEach (f => f.destroyed = true);
 		}
 
 		/// <summary>The front-most (lowest z) object whose BoxCollider2D holds the point.</summary>
@@ -254,14 +254,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T> () where T : Component {
 			return transform as T ?? components.OfType<T> ().FirstOrDefault ();
-		}
-
-		internal List<Transform> GetComponentsInChildren () {
-			List<Transform> all = new List<Transform> { transform };
-			foreach (Transform child in transform.children) {
-				all.AddRange (child.gameObject.GetComponentsInChildren ());
-			}
-			return all;
 		}
 	}
 

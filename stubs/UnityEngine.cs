@@ -107,11 +107,8 @@ namespace UnityEngine {
 				Send (b, "Start");
 			}
 			if (tap is Vector2 point && Hit (point) is GameObject hit) {
-				foreach (MonoBehaviour b in hit.components.OfType<MonoBehaviour> ().ToList ()) {
-					Send (b, "OnMouseDown");
-				}
-				foreach (MonoBehaviour b in hit.components.OfType<MonoBehaviour> ().ToList ()) {
-					Send (b, "OnMouseUp");
+				foreach (string message in new [] { "OnMouseDown", "OnMouseUp" }) {
+					hit.components.OfType<MonoBehaviour> ().ToList ().ForEach (b => Send (b, message));
 				}
 			}
 			foreach (MonoBehaviour b in Behaviours ().Where (b => b.started)) {

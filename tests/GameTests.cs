@@ -40,7 +40,8 @@ public class GameTests {
 		Run ("tap 0 " + (4 - gameType), "wait 1.7");
 	}
 
-	static void OpenMore () {
+	// More slides the panel in, or out when it is shown.
+	static void ToggleMore () {
 		Run ("tap 0 -2.5", "wait 0.6");
 	}
 
@@ -113,9 +114,9 @@ public class GameTests {
 			Assert.InRange (Camera ().x, -6f, -3f);
 			Run ("wait 0.2");
 			Assert.Equal ("MainStage", Player.scene);
-			Assert.Equal (gameType, Object.FindObjectOfType<StageScript> ().gameType);
+			Assert.Equal (gameType, Stage ().gameType);
 		}
-		Assert.Equal ("10''", Object.FindObjectsOfType<TextMesh> ().Last ().text);
+		Assert.Equal ("10''", Counter ());
 	}
 
 	[Fact]
@@ -152,10 +153,10 @@ public class GameTests {
 	[Fact]
 	public void SongsToggledOffAreNeverDrawnAndTheAnimationToggleStopsTheShrink () {
 		ToMenu ();
-		OpenMore ();
+		ToggleMore ();
 		Run ("click 40 140", "click 40 180", "click 40 220", "click 40 260", "click 40 300", "click 40 665");
 		Assert.Equal ("off off off off off on off", string.Join (" ", Player.toggles.Select (t => t.value ? "on" : "off")));
-		Run ("tap 0 -2.5", "wait 0.6");
+		ToggleMore ();
 		ToStage (3);
 		Assert.Contains ("applying song number 6", Output);
 		Assert.DoesNotMatch ("applying song number [1-5]", Output);

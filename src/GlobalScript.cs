@@ -34,11 +34,6 @@ public class GlobalScript : MonoBehaviour
 			Debug.LogError("Multiple instances of GlobalScript!");
 		}
 		Instance = this;
-
-        // Every launch wipes all PlayerPrefs, so high scores, best time, player name and song
-        // selection start from their defaults each run.
-        PlayerPrefs.DeleteAll();
-
     }
 
 	void Start () {

@@ -123,15 +123,15 @@ public class StageScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Retries recursively until it draws an enabled song. The range is 1 to songList.Length, with
-	/// both ends at half weight.
+	/// Retries recursively until it draws an enabled song; with every song off it keeps the one
+	/// drawn. The range is 1 to songList.Length, with both ends at half weight.
 	/// </summary>
 	void setRandomSong() {
 		print ("setting random song");
 		int songs = FindObjectOfType <SongHandler> ().songList.Length - 1;
 		int randomSong = (1 + Mathf.RoundToInt (Random.value * songs));
 		print ("random song get= " + randomSong);
-		if (FindObjectOfType <SongHandler> ().getSongEnableNum (randomSong-1) == false) {
+		if (FindObjectOfType <SongHandler> ().getSongEnableNum (randomSong-1) == false && System.Array.IndexOf (FindObjectOfType <SongHandler> ().getSongEnables (), true) >= 0) {
 			Debug.LogWarning ("song " + randomSong + " disabled, setting another random song");
 			setRandomSong ();
 		} else {

@@ -180,6 +180,9 @@ public class TilePressedScript : MonoBehaviour {
 
 	public void ShowGameOver()
 	{
+		// The round stops at once, so no tile can call this again before the panel starts.
+		theStage.stopGame();
+
 		// All six songs are stopped since any one of them may be playing.
 		StageScript.GetSong1.Stop();
 		StageScript.GetSong2.Stop();
@@ -224,8 +227,8 @@ public class TilePressedScript : MonoBehaviour {
 				
 				ShowGameOver();
 				
-				// Moves the container by the tile's depth below zero plus 3.75, e.g. a tile at
-				// -5.6 shifts it down 9.35, bringing the missed tile back into view.
+				// Moves the container up by the tile's depth below -3.75, e.g. a tile at -5.6 lifts
+				// it 1.85, bringing the missed tile back into view.
 				LeanTween.move(cont.gameObject,new Vector2(cont.position.x,cont.position.y-transform.position.y-3.75f),0.2f).setEase(LeanTweenType.easeOutSine);
 			}
 		}
@@ -236,6 +239,7 @@ public class TilePressedScript : MonoBehaviour {
 			if(transform.position.y<-3f)
 			{
 				theStage.isLostLevel=false;
+				theStage.stopGame();
 				
 				SoundEffectsHelper.Instance.MakePianoSound("7");
 				

@@ -412,7 +412,7 @@ namespace UnityEngine {
 		public static int height => 1000;
 	}
 
-	/// <summary>In memory only; the game wipes them at every launch anyway.</summary>
+	/// <summary>In memory only, so they last for one run of the player.</summary>
 	public static class PlayerPrefs {
 		static readonly Dictionary<string, object> values = new Dictionary<string, object> ();
 

@@ -164,6 +164,13 @@ public class GameTests {
 		Tap (dark);
 		Run ("wait 0.05");
 		Assert.Equal (1f, dark.transform.localScale.x);
+		// With the sixth song off too, a round still starts on one of them.
+		Run ("key Escape");
+		ToggleMore ();
+		Run ("click 40 340");
+		ToggleMore ();
+		ToStage (3);
+		Assert.NotNull (NextDark ());
 	}
 
 	[Fact]
@@ -226,7 +233,8 @@ public class GameTests {
 			Run ("wait 0.2");
 		}
 		Assert.Equal (61, Stage ().score);
-		Assert.Contains ("play clip ComboSound7", Output);
+		Assert.Single (Output.Split ('\n'), l => l == "play clip ComboSound7");
+		Assert.Single (Object.FindObjectsOfType<GameEndScript> ());
 		Assert.DoesNotContain ("ErrorSound", Output);
 		float best = GlobalScript.Instance.getBestTime ();
 		Assert.InRange (best, 12f, Stage ().timer);
@@ -297,8 +305,11 @@ public class GameTests {
 		ToMenu ();
 		ToStage (2);
 		TapDarks (1, "wait 0.02");
-		Tap (Tiles ().First (t => t.isWhite && !t.isNeutral));
+		TilePressedScript white = Tiles ().First (t => t.isWhite && !t.isNeutral);
+		Tap (white);
+		Tap (white);
 		Run ("wait 0.1");
+		Assert.Single (Object.FindObjectsOfType<GameEndScript> ());
 		Transform panel = Object.FindObjectOfType<GameEndScript> ().transform;
 		Assert.Null (panel.Find ("bgRed"));
 		Assert.Equal (1, GlobalScript.Instance.getHighScore ());
@@ -341,5 +352,9 @@ public class GameTests {
 		records.addScore (2);
 		records.addScore (3);
 		Assert.Equal (5, records.getScore ());
+		// Another GlobalScript waking, as at a new launch, keeps the records.
+		Object.Instantiate (records);
+		Assert.Equal (45.3f, GlobalScript.Instance.getBestTime ());
+		Assert.Equal ("Ada", GlobalScript.Instance.getUsername ());
 	}
 }

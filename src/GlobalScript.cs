@@ -131,8 +131,7 @@ public class GlobalScript : MonoBehaviour
 		if (!PlayerPrefs.HasKey ("BestTime")) {
 			PlayerPrefs.SetFloat ("BestTime", 60);
 		}
-		float result = PlayerPrefs.GetFloat ("BestTime");
-		return result;
+		return PlayerPrefs.GetFloat ("BestTime");
 	}
 
 	public void setBestTime(float value) {
@@ -168,8 +167,7 @@ public class GlobalScript : MonoBehaviour
 	/// </summary>
 	public void createTextMesh(string text, Vector3 pos, int fontsize = 250){
 
-		TextMesh textInstance = textUI;
-		textInstance = Instantiate(textInstance);
+		TextMesh textInstance = Instantiate(textUI);
 		textInstance.transform.position = pos;
 		textInstance.fontSize = fontsize;
 		textInstance.text = text;

@@ -26,12 +26,7 @@ public class SongHandler : MonoBehaviour {
 	/// between them.
 	/// </summary>
 	public string[] selectSong(int value) {
-		string song = songList[value - 1].text;
-        char[] delim = new char[1] { '_' };
-
-        string[] notes = song.Split(delim);
-		
-		return notes;
+		return songList[value - 1].text.Split('_');
 	}
 
 	public string[] getSongNames() {

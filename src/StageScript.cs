@@ -78,9 +78,7 @@ public class StageScript : MonoBehaviour {
 		gameType = GlobalScript.Instance.getGameType();
 		tileSize = 2.5f;
 
-		scoreUI = GlobalScript.Instance.textUI;
-
-		scoreUI = Instantiate (scoreUI);
+		scoreUI = Instantiate (GlobalScript.Instance.textUI);
 		scoreUI.transform.position = new Vector3 (0, 4.2f, -3);
 		scoreUI.text = "0";
 
@@ -147,7 +145,7 @@ public class StageScript : MonoBehaviour {
 		// The check stops one short, so the last split entry is never played. When a song runs
 		// out, this tap replays the previous note and the next song starts from index 0.
 		if (cursorSound + 1 < song.Length) {
-			soundPlayed = song [Mathf.RoundToInt(cursorSound)];
+			soundPlayed = song [cursorSound];
 			cursorSound++;
 
 		} else {
@@ -173,7 +171,7 @@ public class StageScript : MonoBehaviour {
     {
         int totalTiles = 4;
         // Random.value can be exactly 1, which gives 4 and a row with no black tile.
-        float randomTiles = Mathf.FloorToInt(Random.value * totalTiles);
+        int randomTiles = Mathf.FloorToInt(Random.value * totalTiles);
 
         Transform buttonInstance;
         for (int x = 0; x < totalTiles; x++){
@@ -266,8 +264,7 @@ public class StageScript : MonoBehaviour {
 					timerCustom = 0;
 					stopGame ();
 
-					Transform gameOverFormat = GlobalScript.Instance.gameOverInterfacePrefab;
-					Instantiate (gameOverFormat);
+					Instantiate (GlobalScript.Instance.gameOverInterfacePrefab);
 				}
 				scoreUI.text = System.Math.Round (timerCustom, 2).ToString () + "''";
 			}

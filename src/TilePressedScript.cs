@@ -192,10 +192,7 @@ public class TilePressedScript : MonoBehaviour {
 		StageScript.GetSong6.Stop();
 
 		//show game over prefab
-		
-		Transform gameOver= GlobalScript.Instance.gameOverInterfacePrefab;
-		
-		Instantiate (gameOver);
+		Instantiate (GlobalScript.Instance.gameOverInterfacePrefab);
 		
 		//generate a red tile
 		Transform tomboll=Instantiate(tombolWrong);
@@ -244,9 +241,7 @@ public class TilePressedScript : MonoBehaviour {
 				SoundEffectsHelper.Instance.MakePianoSound("7");
 				
 				//show game over prefab
-				Transform gameOver= GlobalScript.Instance.gameOverInterfacePrefab;
-				
-				Instantiate (gameOver);	
+				Instantiate (GlobalScript.Instance.gameOverInterfacePrefab);
 				
 			}
 		}

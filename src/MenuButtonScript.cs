@@ -13,10 +13,10 @@ public class MenuButtonScript : MonoBehaviour {
     public bool relayMode;
 	public bool moreButton;
 
-	MenuScript theStage;
+	MenuScript theMenu;
 
 	void Start () {
-		theStage = FindObjectOfType <MenuScript> ();
+		theMenu = FindObjectOfType <MenuScript> ();
 		// The collider is added at runtime because OnMouseDown and OnMouseUp only fire on objects
 		// with a collider.
 		gameObject.AddComponent<BoxCollider2D> ();
@@ -55,13 +55,13 @@ public class MenuButtonScript : MonoBehaviour {
 		// The camera moves between y=0 and y=-10. The panel is shown only after the slide down
 		// finishes, but it is hidden at once when sliding back.
 		if (moreButton == true) {
-			if (theStage.onMore == true) {
+			if (theMenu.onMore == true) {
 				hideMoreWindows ();
 				LeanTween.move (Camera.main.gameObject, new Vector2( 0f,  0f), 0.5f).setEase(LeanTweenType.easeOutSine);
-				theStage.onMore = false;
+				theMenu.onMore = false;
 			} else {
 				LeanTween.move (Camera.main.gameObject, new Vector2( 0f,  -10f), 0.5f).setEase(LeanTweenType.easeOutSine).setOnComplete (showMoreWindows);
-				theStage.onMore = true;
+				theMenu.onMore = true;
 			}
 			return;
 		}

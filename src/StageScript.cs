@@ -197,9 +197,9 @@ public class StageScript : MonoBehaviour {
 
 	private void generateEndTile()
 	{		
-		Transform tombolMulai = Instantiate (buttonEnd);
-		tombolMulai.transform.parent = tombolContainer.transform;
-		tombolMulai.position = new Vector2 (0f, 6.25f);
+		Transform endTile = Instantiate (buttonEnd);
+		endTile.transform.parent = tombolContainer.transform;
+		endTile.position = new Vector2 (0f, 6.25f);
 	}
 
     public void generateTopRowOfTile()

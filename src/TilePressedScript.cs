@@ -195,17 +195,17 @@ public class TilePressedScript : MonoBehaviour {
 		Instantiate (GlobalScript.Instance.gameOverInterfacePrefab);
 		
 		//generate a red tile
-		Transform tomboll=Instantiate(tombolWrong);
+		Transform redTile=Instantiate(tombolWrong);
 		
 		
-		if(tomboll!=null)
+		if(redTile!=null)
 		{
 			Debug.Log("####Red Init....");
 			//set the parent of object
-			tomboll.transform.parent=theStage.tombolContainer.transform;
+			redTile.transform.parent=theStage.tombolContainer.transform;
 			
 			//set the position
-			tomboll.position=GlobalScript.Instance.getGameOverPos();
+			redTile.position=GlobalScript.Instance.getGameOverPos();
 		}
 		
 		SoundEffectsHelper.Instance.MakeErrorSound();

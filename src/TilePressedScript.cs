@@ -93,13 +93,10 @@ public class TilePressedScript : MonoBehaviour {
 					StageScript.GetSong1.Play(); 
 				}
 
+				if (SelectedSong=="song2")
 				{
-
-					if (SelectedSong=="song2")
-					{
-						Debug.Log("Song 2: " + SelectedSong);
-						StageScript.GetSong2.Play(); 
-					}
+					Debug.Log("Song 2: " + SelectedSong);
+					StageScript.GetSong2.Play(); 
 				}
 
 				if (SelectedSong=="song3")

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// MAster Audio Class for "easy to call" sounds.
+/// Master Audio Class for "easy to call" sounds.
 /// 
 /// Ideally you will attach this script to a GameObject that
 /// already exists in your Scene, like a MainCamera.
